@@ -416,6 +416,16 @@ namespace Common
         }
 
         /// <summary>
+        /// Post方法访问Http，返回响应文本，失败时为空串
+        /// </summary>
+        public string PostData(string pData, string pUrl, string pSessionID, string pCookie)
+        {
+            string response = "";
+            PostData(pData, pUrl, pSessionID, pCookie, ref response);
+            return response;
+        }
+
+        /// <summary>
         /// Get方式访问Http服务
         /// </summary>
         /// <param name="pUrl">请求地址</param>

@@ -1,5 +1,7 @@
 using System;
+using Common;
 using Utils;
+using ValueObject;
 using System.Xml;
 using System.IO;
 
@@ -56,6 +58,7 @@ namespace Controls
                         //匹配真实机器码是否与配置文件中的标签吻合
                         if (MachineNode.InnerText != TrueCode)
                         {
+                            MachineNode.InnerText = TrueCode;
                             if (this.postInstall(MachineNode.InnerText, version))
                             {
                                 xmlDoc.Save(Config.configdll);

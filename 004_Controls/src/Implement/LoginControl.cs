@@ -1,4 +1,5 @@
 using System;
+using Common;
 using ValueObject;
 using Utils;
 using System.Xml;
@@ -31,11 +32,11 @@ namespace Controls.Implement
             user.Token = xDoc.SelectSingleNode("//token").InnerText;
             if (user.Token == "")
             {
-                user.LoginStatus = true;
+                user.LoginStatus = false;
             }
             else
             {
-                user.LoginStatus = false;
+                user.LoginStatus = true;
             }
             return user;
         }

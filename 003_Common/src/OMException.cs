@@ -1,0 +1,12 @@
+using Common;
+
+namespace Utils
+{
+    public class OMException : BussException
+    {
+        public OMException(string message)
+            : base(message)
+        {
+        }
+    }
+}
