@@ -89,6 +89,23 @@ namespace Tests
             Assert.False(Directory.Exists(Documents));
         }
 
+        [Fact]
+        public void KillProcessLogsWhenTheOwnerCannotBeRead()
+        {
+            //System.Management has no WMI under Mono, so the owner of a left converter can't be read
+            string log = Path.Combine(Config.WorkRoot, "Log", "Log.txt");
+            if (File.Exists(log))
+                File.Delete(log);
+            string converter = Path.Combine(Work, "mencoder");
+            File.Copy("/bin/sleep", converter);
+            using (System.Diagnostics.Process left = System.Diagnostics.Process.Start(converter, "30"))
+            {
+                new ConvertSourceFile().KillProcess();
+                left.Kill();
+            }
+            Assert.Contains("KillProcess==>>", File.ReadAllText(log));
+        }
+
         [Theory]
         [InlineData("broken.png")]
         [InlineData("broken.pptx")]

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Xml;
+using Common;
 using Controls;
 using Controls.Implement;
 using Server;
@@ -94,6 +95,17 @@ namespace Tests
             User expired = loggedIn.CheckLogin();
             Assert.False(expired.LoginStatus);
             Assert.Equal("The login has expired", expired.message);
+        }
+
+        [Fact]
+        public void HttpServiceGetsAndPostsAndGivesNothingWhenTheServiceIsGone()
+        {
+            string response = "";
+            Assert.True(new HttpService().GetData(WebServiceProxy.TokenCheck, "", "", ref response));
+            Assert.Contains("<errcode>", response);
+            Assert.Contains("<errcode>", new HttpService().PostData("token=none", WebServiceProxy.TokenCheck, "", ""));
+            service.Stop();
+            Assert.Equal("", new HttpService().PostData("token=none", WebServiceProxy.TokenCheck, "", ""));
         }
 
         [Theory]
