@@ -108,6 +108,7 @@ namespace Tests
 
         [Theory]
         [InlineData("broken.png")]
+        [InlineData("broken.pdf")]
         [InlineData("broken.pptx")]
         public void BrokenFileIsKeptInErrorAndLeavesNoOutput(string name)
         {

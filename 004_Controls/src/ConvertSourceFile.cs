@@ -293,7 +293,7 @@ namespace Controls
                     return false;
                 }
 
-                if (file.AccordingToPage ? Directory.Exists(file.SavePath) : File.Exists(file.OutPut))
+                if (file.AccordingToPage ? Directory.GetFiles(file.SavePath).Length > 0 : File.Exists(file.OutPut))
                 {
                     if (!string.IsNullOrEmpty(file.Content))
                     {
