@@ -107,12 +107,13 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("broken.png")]
-        [InlineData("broken.pdf")]
-        [InlineData("broken.pptx")]
-        public void BrokenFileIsKeptInErrorAndLeavesNoOutput(string name)
+        [InlineData("broken.png", 0)]
+        [InlineData("broken.pdf", 0)]
+        [InlineData("broken.pptx", 1)]
+        [InlineData("broken.docx", 1)]
+        public void BrokenFileIsKeptInErrorAndLeavesNoOutput(string name, int officeReturnValue)
         {
-            Convert(name, "not what it claims");
+            Assert.Equal(officeReturnValue, Convert(name, "PK\u0003\u0004 not what it claims").ReturnValue);
             Assert.Single(Directory.GetFiles(Path.Combine(Documents, "Error"), "*" + name));
             Assert.Empty(Output(name));
             Assert.False(File.Exists(Path.Combine(Documents, "PDF", name + ".pdf")));

@@ -26,7 +26,7 @@ namespace Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            service = new LessonsService(port, new[] { "ann:secret" });
+            service = new LessonsService(port, new[] { "ann:secret", "bea:<b&d>" });
             service.Start();
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
             File.Delete(Config.configXml);
@@ -56,6 +56,9 @@ namespace Tests
             Assert.Equal(user.Token, saved.Token);
             Assert.Equal("ann", saved.Name);
             Assert.Equal("secret", saved.Password);
+
+            Assert.True(new LoginControl().Login(new User { Name = "bea", Password = "<b&d>", RemrmberPwd = true }).LoginStatus);
+            Assert.Equal("<b&d>", new LoginControl().GetLocalData().Password);
         }
 
         [Fact]
@@ -73,12 +76,14 @@ namespace Tests
         }
 
         [Fact]
-        public void LoginWithoutRememberPasswordKeepsTheSavedName()
+        public void LoginWithoutRememberPasswordForgetsTheSavedOne()
         {
+            LogIn("secret", true);
             Assert.True(LogIn("secret", false).LoginStatus);
             User saved = new LoginControl().GetLocalData();
             Assert.Equal("", saved.Name);
             Assert.Equal("", saved.Password);
+            Assert.False(saved.RemrmberPwd);
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Tests
         [Fact]
         public void FirstUseWritesDefaultsThatLaterUsesReadAndSaveBack()
         {
-            new SettingParam(Config.WorkRoot);
+            Config.castSavePath = null;
             SettingParam settings = new SettingParam(Config.WorkRoot);
             Assert.Equal(new[] { 2, 60, 3 }, new[] { settings.videoWH, settings.videoQuality, settings.screenFps });
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Courseware", Config.castSavePath);

@@ -26,23 +26,20 @@ namespace ValueObject
                     xDoc.LoadXml("<?xml version=\"1.0\" encoding=\"UTF-8\"?><config><userName/><password/><token/><autoLogin>False</autoLogin><rememberPassword>True</rememberPassword><videoWH>2</videoWH> <videoQuality>60</videoQuality><screenFps>3</screenFps><VideoName/><MicName/><rememberPassword>False</rememberPassword><serv_ip>127.0.0.1:10066</serv_ip><serv_name>checkapp</serv_name><app_name>alnomex</app_name><appName>alnomex</appName><imkSavePath/></config>");//应用程序配置
                     xDoc.Save(Config.configXml);
                 }
+                xDoc.Load(Config.configXml);
+                videoWH = Convert.ToInt16(xDoc.SelectSingleNode("//videoWH").InnerText);
+                videoQuality = Convert.ToInt16(xDoc.SelectSingleNode("//videoQuality").InnerText);
+                screenFps = Convert.ToInt16(xDoc.SelectSingleNode("//screenFps").InnerText);
+                string imkSavePath = xDoc.SelectSingleNode("//imkSavePath").InnerText;
+                videoName = xDoc.SelectSingleNode("//VideoName").InnerText;
+                micName = xDoc.SelectSingleNode("//MicName").InnerText;
+                if (imkSavePath.Trim().Length > 0)
+                {
+                    Config.castSavePath = imkSavePath;
+                }
                 else
                 {
-                    xDoc.Load(Config.configXml);
-                    videoWH = Convert.ToInt16(xDoc.SelectSingleNode("//videoWH").InnerText);
-                    videoQuality = Convert.ToInt16(xDoc.SelectSingleNode("//videoQuality").InnerText);
-                    screenFps = Convert.ToInt16(xDoc.SelectSingleNode("//screenFps").InnerText);
-                    string imkSavePath = xDoc.SelectSingleNode("//imkSavePath").InnerText;
-                    videoName = xDoc.SelectSingleNode("//VideoName").InnerText;
-                    micName = xDoc.SelectSingleNode("//MicName").InnerText;
-                    if (imkSavePath.Trim().Length > 0)
-                    {
-                        Config.castSavePath = imkSavePath;
-                    }
-                    else
-                    {
-                        Config.castSavePath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Courseware";
-                    }
+                    Config.castSavePath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Courseware";
                 }
             }
             catch (Exception)

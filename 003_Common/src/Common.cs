@@ -398,7 +398,7 @@ namespace Common
                 s.Write(bytes, 0, bytes.Length);
                 s.Close();
 
-                Stream responseStream = wReq.GetResponse().GetResponseStream();
+                using (Stream responseStream = wReq.GetResponse().GetResponseStream())
                 {
                     StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding(ResponseEncoding));
 
@@ -455,7 +455,7 @@ namespace Common
                     wReq.Headers.Set("Set-Cookie", pSessionID);
                 }
 
-                Stream responseStream = wReq.GetResponse().GetResponseStream();
+                using (Stream responseStream = wReq.GetResponse().GetResponseStream())
                 {
                     StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding(ResponseEncoding));
 

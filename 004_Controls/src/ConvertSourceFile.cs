@@ -451,108 +451,123 @@ namespace Controls
                 else if (Function.InString(errFile, Config.Word))
                 {
                     Microsoft.Office.Interop.Word.Application wordApplication = new Microsoft.Office.Interop.Word.ApplicationClass();
-                    wordApplication.Visible = false;
-
-                    object fileName = sourceFile.FullName;
-                    System.Object readOnly = true;
-                    System.Object isVisible = true;
                     System.Object missing = System.Reflection.Missing.Value;
-
-                    wordApplication.Documents.Open(ref fileName, ref missing,
-                        ref readOnly, ref missing, ref missing, ref missing,
-                        ref missing, ref missing, ref missing, ref missing,
-                        ref missing, ref isVisible, ref missing, ref missing,
-                        ref missing, ref missing);
-                    object fileType;
                     try
                     {
-                        fileType = Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatPDF;
-                    }
-                    catch (Exception)
-                    {
-                        this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
-                        sourceFile.ReturnValue = 1;
-                        return;
-                    }
-                    object outputPDF = sourceFile.TempOutPut;
-                    wordApplication.ActiveDocument.SaveAs(ref outputPDF, ref fileType, ref missing,
-                        ref missing, ref missing, ref missing, ref missing,
-                        ref missing, ref missing, ref missing, ref missing,
-                        ref missing, ref missing, ref missing, ref missing,
-                        ref missing);
-                    wordApplication.Quit(ref missing, ref missing, ref missing);
-                    wordApplication = null;
+                        wordApplication.Visible = false;
 
-                    sourceFile.ReturnValue = 0;
+                        object fileName = sourceFile.FullName;
+                        System.Object readOnly = true;
+                        System.Object isVisible = true;
+
+                        wordApplication.Documents.Open(ref fileName, ref missing,
+                            ref readOnly, ref missing, ref missing, ref missing,
+                            ref missing, ref missing, ref missing, ref missing,
+                            ref missing, ref isVisible, ref missing, ref missing,
+                            ref missing, ref missing);
+                        object fileType;
+                        try
+                        {
+                            fileType = Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatPDF;
+                        }
+                        catch (Exception)
+                        {
+                            this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
+                            sourceFile.ReturnValue = 1;
+                            return;
+                        }
+                        object outputPDF = sourceFile.TempOutPut;
+                        wordApplication.ActiveDocument.SaveAs(ref outputPDF, ref fileType, ref missing,
+                            ref missing, ref missing, ref missing, ref missing,
+                            ref missing, ref missing, ref missing, ref missing,
+                            ref missing, ref missing, ref missing, ref missing,
+                            ref missing);
+                        sourceFile.ReturnValue = 0;
+                    }
+                    finally
+                    {
+                        wordApplication.Quit(ref missing, ref missing, ref missing);
+                        wordApplication = null;
+                    }
                 }
                 else if (Function.InString(errFile, Config.Visio))
                 {
                     Microsoft.Office.Interop.Visio.Application visioApplication = new Microsoft.Office.Interop.Visio.ApplicationClass();
-                    visioApplication.Visible = false;
-                    visioApplication.Documents.Open(sourceFile.FullName);
-                    Microsoft.Office.Interop.Visio.VisFixedFormatTypes fileType; ;
                     try
                     {
-                        fileType = Microsoft.Office.Interop.Visio.VisFixedFormatTypes.visFixedFormatPDF;
+                        visioApplication.Visible = false;
+                        visioApplication.Documents.Open(sourceFile.FullName);
+                        Microsoft.Office.Interop.Visio.VisFixedFormatTypes fileType; ;
+                        try
+                        {
+                            fileType = Microsoft.Office.Interop.Visio.VisFixedFormatTypes.visFixedFormatPDF;
+                        }
+                        catch (Exception)
+                        {
+                            this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
+                            sourceFile.ReturnValue = 1;
+                            return;
+                        }
+                        visioApplication.ActiveDocument.ExportAsFixedFormat(fileType,
+                            sourceFile.TempOutPut,
+                            Microsoft.Office.Interop.Visio.VisDocExIntent.visDocExIntentScreen,
+                            Microsoft.Office.Interop.Visio.VisPrintOutRange.visPrintAll,
+                            0, visioApplication.ActiveDocument.Pages.Count,
+                            false,
+                            true,
+                            true,
+                            true,
+                            true,
+                            System.Reflection.Missing.Value);
+                        visioApplication.ActiveDocument.Close();
+                        sourceFile.ReturnValue = 0;
                     }
-                    catch (Exception)
+                    finally
                     {
-                        this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
-                        sourceFile.ReturnValue = 1;
-                        return;
+                        visioApplication.Quit();
+                        visioApplication = null;
                     }
-                    visioApplication.ActiveDocument.ExportAsFixedFormat(fileType,
-                        sourceFile.TempOutPut,
-                        Microsoft.Office.Interop.Visio.VisDocExIntent.visDocExIntentScreen,
-                        Microsoft.Office.Interop.Visio.VisPrintOutRange.visPrintAll,
-                        0, visioApplication.ActiveDocument.Pages.Count,
-                        false,
-                        true,
-                        true,
-                        true,
-                        true,
-                        System.Reflection.Missing.Value);
-                    visioApplication.ActiveDocument.Close();
-                    visioApplication.Quit();
-
-                    visioApplication = null;
-                    sourceFile.ReturnValue = 0;
                 }
                 else if (Function.InString(errFile, Config.Excel))
                 {
                     Microsoft.Office.Interop.Excel.Application excelApplication = new Microsoft.Office.Interop.Excel.ApplicationClass();
-                    excelApplication.Visible = false;
-                    System.Object missing = System.Reflection.Missing.Value;
-                    excelApplication.Workbooks.Open(sourceFile.FullName,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing);
-
-                    Microsoft.Office.Interop.Excel.XlFixedFormatType fileType;
                     try
                     {
-                        fileType = Microsoft.Office.Interop.Excel.XlFixedFormatType.xlTypePDF;
+                        excelApplication.Visible = false;
+                        System.Object missing = System.Reflection.Missing.Value;
+                        excelApplication.Workbooks.Open(sourceFile.FullName,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing);
+
+                        Microsoft.Office.Interop.Excel.XlFixedFormatType fileType;
+                        try
+                        {
+                            fileType = Microsoft.Office.Interop.Excel.XlFixedFormatType.xlTypePDF;
+                        }
+                        catch (Exception)
+                        {
+                            this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
+                            sourceFile.ReturnValue = 1;
+                            return;
+                        }
+                        excelApplication.ActiveWorkbook.ExportAsFixedFormat(fileType, sourceFile.TempOutPut,
+                            missing, missing,
+                            missing, missing,
+                            missing, missing,
+                            missing);
+                        excelApplication.Workbooks.Close();
+                        sourceFile.ReturnValue = 0;
                     }
-                    catch (Exception)
+                    finally
                     {
-                        this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
-                        sourceFile.ReturnValue = 1;
-                        return;
+                        excelApplication.Quit();
+                        excelApplication = null;
                     }
-                    excelApplication.ActiveWorkbook.ExportAsFixedFormat(fileType, sourceFile.TempOutPut,
-                        missing, missing,
-                        missing, missing,
-                        missing, missing,
-                        missing);
-                    excelApplication.Workbooks.Close();
-                    excelApplication.Quit();
-                    
-                    excelApplication = null;
-                    sourceFile.ReturnValue = 0;
                 }
                 else
                 {
@@ -561,6 +576,7 @@ namespace Controls
             }
             catch (Exception ex)
             {
+                ((SourceFile)obj).ReturnValue = 1;
                 errorLog.WriteLineLog("OfficeConvertThread失败" + ex.Message);
             }
             finally

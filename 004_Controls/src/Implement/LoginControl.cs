@@ -85,15 +85,22 @@ namespace Controls.Implement
             if (user.RemrmberPwd)
             {
                 XmlNode username = xDoc.SelectSingleNode("//userName");
-                username.InnerXml = user.Name;
+                username.InnerText = user.Name;
                 XmlNode userpassword = xDoc.SelectSingleNode("//password");
-                userpassword.InnerXml = user.Password;
+                userpassword.InnerText = user.Password;
                 XmlNode rememberpassword = xDoc.SelectSingleNode("//rememberPassword");
                 rememberpassword.InnerXml = user.RemrmberPwd.ToString();
                 xDoc.Save(Config.configXml);
             }
+            else
+            {
+                xDoc.SelectSingleNode("//userName").InnerText = "";
+                xDoc.SelectSingleNode("//password").InnerText = "";
+                xDoc.SelectSingleNode("//rememberPassword").InnerText = user.RemrmberPwd.ToString();
+                xDoc.Save(Config.configXml);
+            }
             HttpService http = new HttpService();
-            user.message = http.PostData("name=" + user.Name + "&pass=" + FormsAuthentication.HashPasswordForStoringInConfigFile(user.Password, "MD5"), WebServiceProxy.LoginUrl, "", "");
+            user.message = http.PostData("name=" + Uri.EscapeDataString(user.Name) + "&pass=" + FormsAuthentication.HashPasswordForStoringInConfigFile(user.Password, "MD5"), WebServiceProxy.LoginUrl, "", "");
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(user.message);
             XmlNode xmlErrcode = doc.SelectSingleNode("/root/errcode");
