@@ -82,23 +82,13 @@ namespace Controls.Implement
         /// <param name="user"></param>
         public User Login(User user)
         {
-            if (user.RemrmberPwd)
-            {
-                XmlNode username = xDoc.SelectSingleNode("//userName");
-                username.InnerText = user.Name;
-                XmlNode userpassword = xDoc.SelectSingleNode("//password");
-                userpassword.InnerText = user.Password;
-                XmlNode rememberpassword = xDoc.SelectSingleNode("//rememberPassword");
-                rememberpassword.InnerXml = user.RemrmberPwd.ToString();
-                xDoc.Save(Config.configXml);
-            }
-            else
-            {
-                xDoc.SelectSingleNode("//userName").InnerText = "";
-                xDoc.SelectSingleNode("//password").InnerText = "";
-                xDoc.SelectSingleNode("//rememberPassword").InnerText = user.RemrmberPwd.ToString();
-                xDoc.Save(Config.configXml);
-            }
+            XmlNode username = xDoc.SelectSingleNode("//userName");
+            username.InnerText = user.RemrmberPwd ? user.Name : "";
+            XmlNode userpassword = xDoc.SelectSingleNode("//password");
+            userpassword.InnerText = user.RemrmberPwd ? user.Password : "";
+            XmlNode rememberpassword = xDoc.SelectSingleNode("//rememberPassword");
+            rememberpassword.InnerXml = user.RemrmberPwd.ToString();
+            xDoc.Save(Config.configXml);
             HttpService http = new HttpService();
             user.message = http.PostData("name=" + Uri.EscapeDataString(user.Name) + "&pass=" + FormsAuthentication.HashPasswordForStoringInConfigFile(user.Password, "MD5"), WebServiceProxy.LoginUrl, "", "");
             XmlDocument doc = new XmlDocument();
