@@ -15,7 +15,7 @@ namespace Controls
         /// <summary>
         /// 易排版文档错误文档日志结果存储器
         /// </summary>
-        private Utils.FileLog errorLog;
+        private FileLog errorLog;
         private OfficeControl officeCtrl = new OfficeControl();        //<=Object=>Office操作控制
         /// <summary>
         /// 防止多线程同时调用此类
@@ -65,7 +65,7 @@ namespace Controls
         {
             try
             {
-                Process current = System.Diagnostics.Process.GetCurrentProcess();
+                Process current = Process.GetCurrentProcess();
                 List<Process> proList = new List<Process>();
 
                 proList.AddRange(Process.GetProcessesByName("WINWORD"));
@@ -382,11 +382,10 @@ namespace Controls
             try
             {
                 SourceFile sourceFile = obj as SourceFile;
-                string errFile = sourceFile.Extension.ToLower();
-                if (Function.InString(errFile, Config.PowerPoint))
+                string extension = sourceFile.Extension.ToLower();
+                if (Function.InString(extension, Config.PowerPoint))
                 {
                     Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType targetFileType = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType.ppSaveAsPDF;
-                    object m_objOpt = System.Type.Missing;
                     Microsoft.Office.Interop.PowerPoint.ApplicationClass pptApplication = null;
                     Microsoft.Office.Interop.PowerPoint.Presentation pptPresentation = null;
                     try
@@ -403,9 +402,9 @@ namespace Controls
                         {
                             xml += "<Page Id=\"" + item.SlideIndex + "\"><Title>";
 
-                            if (-1 == (int)item.Shapes.HasTitle)
+                            if (item.Shapes.HasTitle == Microsoft.Office.Core.MsoTriState.msoTrue)
                             {
-                                if (-1 == (int)item.Shapes.Title.TextFrame.HasText)
+                                if (item.Shapes.Title.TextFrame.HasText == Microsoft.Office.Core.MsoTriState.msoTrue)
                                 {
                                     xml += Function.XmlEscape(item.Shapes.Title.TextFrame.TextRange.Text);
                                 }
@@ -426,7 +425,7 @@ namespace Controls
                     catch (Exception ex)
                     {
                         sourceFile.ReturnValue = 1;
-                        this.errorLog.WriteLineLog("ppFixedFormatTypePDF" + ex.StackTrace.ToString() + "   " + ex.Message);
+                        this.errorLog.WriteLineLog("ppFixedFormatTypePDF" + ex.StackTrace + "   " + ex.Message);
                         this.errorLog.WriteLineLog("您需要安装SaveAsPDFandXPS(OFFICE2007插件)，否者无法完成文档转换");
                     }
                     finally
@@ -448,7 +447,7 @@ namespace Controls
                         GC.WaitForPendingFinalizers();
                     }
                 }
-                else if (Function.InString(errFile, Config.Word))
+                else if (Function.InString(extension, Config.Word))
                 {
                     Microsoft.Office.Interop.Word.Application wordApplication = new Microsoft.Office.Interop.Word.ApplicationClass();
                     System.Object missing = System.Reflection.Missing.Value;
@@ -490,14 +489,14 @@ namespace Controls
                         wordApplication = null;
                     }
                 }
-                else if (Function.InString(errFile, Config.Visio))
+                else if (Function.InString(extension, Config.Visio))
                 {
                     Microsoft.Office.Interop.Visio.Application visioApplication = new Microsoft.Office.Interop.Visio.ApplicationClass();
                     try
                     {
                         visioApplication.Visible = false;
                         visioApplication.Documents.Open(sourceFile.FullName);
-                        Microsoft.Office.Interop.Visio.VisFixedFormatTypes fileType; ;
+                        Microsoft.Office.Interop.Visio.VisFixedFormatTypes fileType;
                         try
                         {
                             fileType = Microsoft.Office.Interop.Visio.VisFixedFormatTypes.visFixedFormatPDF;
@@ -528,7 +527,7 @@ namespace Controls
                         visioApplication = null;
                     }
                 }
-                else if (Function.InString(errFile, Config.Excel))
+                else if (Function.InString(extension, Config.Excel))
                 {
                     Microsoft.Office.Interop.Excel.Application excelApplication = new Microsoft.Office.Interop.Excel.ApplicationClass();
                     try
