@@ -526,7 +526,7 @@ namespace Common
         /// <returns>返回加密成功后的数组</returns>
         public static byte[] DESEncrypt(byte[] pEncryptByte, string pEncryptKey)
         {
-            if (pEncryptByte.Length == 0L)
+            if (pEncryptByte.Length == 0)
             {
                 throw new Exception("密文不得为空");
             }
@@ -538,13 +538,13 @@ namespace Common
             {
                 throw new Exception("密钥必须为8位");
             }
-            byte[] keys = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] iv = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             DESCryptoServiceProvider dsp = new DESCryptoServiceProvider();
             try
             {
                 MemoryStream ms = new MemoryStream();
 
-                CryptoStream cs = new CryptoStream(ms, dsp.CreateEncryptor(Encoding.Default.GetBytes(pEncryptKey), keys),
+                CryptoStream cs = new CryptoStream(ms, dsp.CreateEncryptor(Encoding.Default.GetBytes(pEncryptKey), iv),
                     CryptoStreamMode.Write);
 
                 cs.Write(pEncryptByte, 0, pEncryptByte.Length);
@@ -614,7 +614,7 @@ namespace Common
         /// <returns>返回解密成功后的数组</returns>
         public static byte[] DESDecrypt(byte[] pDecryptByte, string pDecryptKey)
         {
-            if (pDecryptByte.Length == 0L)
+            if (pDecryptByte.Length == 0)
             {
                 throw new Exception("密文不得为空");
             }
@@ -626,13 +626,13 @@ namespace Common
             {
                 throw new Exception("密钥必须为8位");
             }
-            byte[] keys = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+            byte[] iv = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             DESCryptoServiceProvider dsp = new DESCryptoServiceProvider();
             try
             {
                 MemoryStream ms = new MemoryStream();
 
-                CryptoStream cs = new CryptoStream(ms, dsp.CreateDecryptor(Encoding.Default.GetBytes(pDecryptKey), keys),
+                CryptoStream cs = new CryptoStream(ms, dsp.CreateDecryptor(Encoding.Default.GetBytes(pDecryptKey), iv),
                     CryptoStreamMode.Write);
 
                 cs.Write(pDecryptByte, 0, pDecryptByte.Length);
@@ -728,8 +728,8 @@ namespace Common
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < pByte.Length; i++)
             {
-                builder.Append(NibbleToHex((pByte[i] & 240) >> 4));
-                builder.Append(NibbleToHex(pByte[i] & 15));
+                builder.Append(NibbleToHex((pByte[i] & 0xF0) >> 4));
+                builder.Append(NibbleToHex(pByte[i] & 0x0F));
             }
             return builder.ToString();
         }
@@ -738,9 +738,9 @@ namespace Common
         {
             if (pIndex < 10)
             {
-                return (char)(48 + pIndex);
+                return (char)('0' + pIndex);
             }
-            return (char)(97 + (pIndex - 10));
+            return (char)('a' + (pIndex - 10));
         }
     }
     #endregion
