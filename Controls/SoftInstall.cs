@@ -45,9 +45,9 @@ namespace Controls
                 {
                     //获取配置文件的生成时间
                     DateTime lastTimer = new DateTime(Convert.ToInt64(DataNode.InnerText));
-                    TimeSpan tsl = new TimeSpan(lastTimer.Ticks);
+                    TimeSpan ts1 = new TimeSpan(lastTimer.Ticks);
                     TimeSpan ts2 = new TimeSpan(DateTime.Now.Ticks);
-                    TimeSpan ts = tsl.Subtract(ts2).Duration();
+                    TimeSpan ts = ts1.Subtract(ts2).Duration();
 
                     //如果与上一次生成时间大于一周则重新获取机器码
                     if (ts.Days > 7)

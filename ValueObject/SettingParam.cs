@@ -17,7 +17,7 @@ namespace ValueObject
 
         public SettingParam(string root)
         {
-            imageName = root + @imageName;//默认头像的本地路径
+            imageName = root + imageName;//默认头像的本地路径
             XmlDocument xDoc = new XmlDocument();
             try 
             {
